@@ -144,6 +144,7 @@ namespace IxsaNor
                 catch (Exception ex)
                 {
                     Console.WriteLine($"打开串口时出错: {ex.Message}");
+                    ComRunFlag = false;
                 }
 
 
@@ -174,8 +175,8 @@ namespace IxsaNor
             {
                 _serialPort.Close();
             }
-            // Stop is called from ComThread, not from the UI thread.
-            toolStripButton1.Text = "连接设备";
+            // Stop is called from ComThread, not from the UI thread, so the text is set through it.
+            this.Invoke(new Action(() => toolStripButton1.Text = "连接设备"));
             ComRunFlag = false;
             devIsConnect = false;
             SetToolStripButtonsStatus(false);
@@ -254,8 +255,8 @@ namespace IxsaNor
                 case 0x01:
                     Console.WriteLine("code 0x00");
                     devIsConnect = true;
-                    // This runs on the read thread, not the UI thread.
-                    toolStripButton1.Text = "已连接";
+                    // This runs on the read thread, not the UI thread, so the text is set through it.
+                    this.Invoke(new Action(() => toolStripButton1.Text = "已连接"));
                     Console.WriteLine("连接设备成功");
                     break;
                 case 0x02:
@@ -430,11 +431,12 @@ namespace IxsaNor
                                         _buf.CopyTo(idx, frame, 0, frame.Length);
                                         ProcessFrame(frame);
 
-                                        // Removing the frame shifts later bytes down to idx, and
-                                        // the next search starts at idx + 2, so a header sitting
-                                        // directly after this frame would be skipped until the
-                                        // next read pass.
+                                        // Removing the frame shifts later bytes down to idx, so
+                                        // the next search starts there: a header sitting directly
+                                        // after this frame is handled in the same pass.
                                         _buf.RemoveRange(idx, frame.Length);
+                                        idx = FindHeader(_buf, idx);
+                                        continue;
                                     }
                                 }
                             }
@@ -512,13 +514,50 @@ namespace IxsaNor
 
         }
 
+        private void toolStripButton2_Click(object sender, EventArgs e)
+        {
+            com_send_flag = 0x02;
+        }
+
+        private void toolStripButton3_Click(object sender, EventArgs e)
+        {
+            update_cfg();
+            com_send_flag = 0x03;
+        }
+
+        private void toolStripButton4_Click(object sender, EventArgs e)
+        {
+            com_send_flag = 0x04;
+        }
+
+        private void toolStripButton5_Click(object sender, EventArgs e)
+        {
+            time = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            com_send_flag = 0x05;
+        }
+
+        private void toolStripButton6_Click(object sender, EventArgs e)
+        {
+            com_send_flag = 0x06;
+        }
+
+        private void toolStripButton7_Click(object sender, EventArgs e)
+        {
+            com_send_flag = 0x07;
+        }
+
+        private void toolStripButton8_Click(object sender, EventArgs e)
+        {
+            com_send_flag = 0x08;
+        }
+
         private void update_cfg()
         {
             string[] trigger2_text = {
 "==",
 "!=",
 "<",
-", <=",
+"<=",
 ">",
 ">=",
 "<= ID <=",
@@ -548,21 +587,20 @@ namespace IxsaNor
             cfg.dev.DO_func = (byte)comboBox_do0_mode.SelectedIndex;
             cfg.dev.DO_type = (byte)(radioButton_do0_on.Checked ? 1 : 0);
 
+            // The trigger radio buttons give the record mode, the combo box the record type.
             if (radioButton_trigger_1.Checked)
-                cfg.record.type = 0;
+                cfg.record.mode = 0;
             if (radioButton_trigger_2.Checked)
-                cfg.record.type = 1;
+                cfg.record.mode = 1;
             if (radioButton_trigger_3.Checked)
-                cfg.record.type = 2;
+                cfg.record.mode = 2;
             if (radioButton_trigger_4.Checked)
-                cfg.record.type = 3;
-            // This overwrites the trigger type chosen from the radio buttons above with the combo
-            // box index.
+                cfg.record.mode = 3;
             cfg.record.type= (byte)comboBox_reco_type.SelectedIndex;
             cfg.record.merge= (byte)(checkBox_can_merge_flag.Checked ? 1 : 0);
-            // Unlike the fields around it, this throws on text that isn't a number, and the value
-            // is cut to one byte.
-            cfg.record.size = (byte)Convert.ToUInt32(textBox4.Text);
+            // Like the fields around it, text that isn't a number falls back to the initial value;
+            // the value is cut to one byte.
+            cfg.record.size = (byte)(uint.TryParse(textBox4.Text, out tem) ? tem : (uint)16);
             cfg.record.frameCnt = (ushort)(uint.TryParse(textBox5.Text, out tem) ? tem : (uint)10);
             cfg.record.timeCnt = (ushort)(uint.TryParse(textBox6.Text, out tem) ? tem : (uint)10);
 
@@ -615,9 +653,9 @@ namespace IxsaNor
                         cfg.record.rtt[i].ch = 6;
 
 
-                    // The first operator found in the text wins, so order matters. Because "<"
-                    // comes before "<=", text holding "<=" matches "<" first.
-                    for (int j = 0; j < trigger2_text.Length; j++)
+                    // The first operator found in the text wins, so the list is searched from its
+                    // end: text holding "<=" matches "<=" before "<".
+                    for (int j = trigger2_text.Length - 1; j >= 0; j--)
                     {
                         if (trigger_text.Contains(trigger2_text[j]))
                         {
@@ -626,11 +664,15 @@ namespace IxsaNor
                         }
                     }
                     cfg.record.rtt[i].type = (byte)(trigger_text.Contains("标准帧") ? 0 : 1);
-                    System.Text.RegularExpressions.MatchCollection matches = System.Text.RegularExpressions.Regex.Matches(trigger_text, @"\((0x[0-9A-Fa-f]+)\)");
+                    System.Text.RegularExpressions.MatchCollection matches = System.Text.RegularExpressions.Regex.Matches(trigger_text, @"\(0x([0-9A-Fa-f]+)\)");
                     // The start and end IDs are the first two "(0x..)" groups in the trigger text;
-                    // fewer than two groups throws here.
-                    uint.TryParse(matches[0].Groups[1].Value, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out cfg.record.rtt[i].s_id);
-                    uint.TryParse(matches[1].Groups[1].Value, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out cfg.record.rtt[i].e_id);
+                    // an ID that the text doesn't hold stays 0.
+                    cfg.record.rtt[i].s_id = 0;
+                    cfg.record.rtt[i].e_id = 0;
+                    if (matches.Count > 0)
+                        uint.TryParse(matches[0].Groups[1].Value, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out cfg.record.rtt[i].s_id);
+                    if (matches.Count > 1)
+                        uint.TryParse(matches[1].Groups[1].Value, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out cfg.record.rtt[i].e_id);
 
                }
             }
@@ -653,8 +695,8 @@ namespace IxsaNor
 
                     String[] dataBytes = dataGridView_timing.Rows[i].Cells[7].Value.ToString().Split(' ');
                     // The data length counts the leading two-character hex tokens. "11 22 3" gives
-                    // dlc 2, and a first token that isn't two characters leaves dlc at its earlier
-                    // value.
+                    // dlc 2, and a first token that isn't two characters gives dlc 0.
+                    cfg.tim.item[i].dlc = 0;
                     for (int j = 0; j < dataBytes.Length; j++)
                     {
                         if (dataBytes[j].Length != 2)
