@@ -332,9 +332,7 @@ namespace IxsaNor
                     {
                         System.Diagnostics.Debug.WriteLine(fInfo.Name + " Encoding = " + encodingStr);
                         string strFile = System.IO.File.ReadAllText("XML/" + fInfo.Name, System.Text.Encoding.GetEncoding(encodingStr));
-                        byte[] strBytes = System.Text.Encoding.GetEncoding(encodingStr).GetBytes(strFile);
-                        string strFile_UTF8 = System.Text.Encoding.UTF8.GetString(strBytes);
-                        xmlDoc.LoadXml(strFile_UTF8);
+                        xmlDoc.LoadXml(strFile);
                     }
                     else
                     {
@@ -664,7 +662,7 @@ namespace IxsaNor
                                     {
                                         if (subItem.subIndex == sdo.subIndex)
                                         {
-                                            sdo.bitLen = Convert.ToByte(o.bitLen & 0xFF);
+                                            sdo.bitLen = Convert.ToByte(subItem.bitLen & 0xFF);
                                             break;
                                         }
                                     }

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -42,7 +41,7 @@ namespace IxsaNor.Tests
         {
             Form box = null;
             Assert.True(Ui.WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null), "no message box");
-            string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+            string text = Ui.MessageBoxText(box);
             box.Invoke(new Action(box.Close));
             Ui.WaitFor(() => !Application.OpenForms.Cast<Form>().Contains(box));
             return text;

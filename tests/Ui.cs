@@ -36,5 +36,48 @@ namespace IxsaNor.Tests
         {
             return Application.OpenForms.OfType<T>().LastOrDefault();
         }
+
+        public static string MessageBoxText(Form box)
+        {
+            return (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+        }
+
+        /// <summary>
+        /// From another thread, waits for a form of the type named (Mono's "DialogForm" of a file
+        /// dialog, "MessageBoxForm") that the code shows modally, and answers it on its own thread.
+        /// </summary>
+        public static Thread Answer(string formType, Action<Form> answer)
+        {
+            Thread thread = new Thread(() =>
+            {
+                Form form = null;
+                while (form == null)
+                {
+                    Thread.Sleep(20);
+                    try
+                    {
+                        form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == formType && f.Visible);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // the list changed while it was read: read it again
+                    }
+                }
+                form.Invoke(new Action(() => answer(form)));
+            });
+            thread.IsBackground = true;
+            thread.Start();
+            return thread;
+        }
+
+        /// <summary>Types the path into a file dialog's name box and presses its button, as a person would.</summary>
+        public static void AnswerFileDialog(string path, string button)
+        {
+            Answer("DialogForm", dialog =>
+            {
+                dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                dialog.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+            });
+        }
     }
 }
