@@ -574,35 +574,35 @@ namespace IxsaNor
             // 
             // radioButton_trigger_1
             // 
-            this.radioButton_trigger_1.AutoSize = true;
             this.radioButton_trigger_1.Checked = true;
             this.radioButton_trigger_1.Location = new System.Drawing.Point(10, 80);
             this.radioButton_trigger_1.Name = "radioButton_trigger_1";
+            this.radioButton_trigger_1.Size = new System.Drawing.Size(85, 16);
             this.radioButton_trigger_1.TabStop = true;
             this.radioButton_trigger_1.Text = "立即记录";
             this.radioButton_trigger_1.CheckedChanged += new System.EventHandler(this.radioButton_trigger_CheckedChanged);
             // 
             // radioButton_trigger_2
             // 
-            this.radioButton_trigger_2.AutoSize = true;
             this.radioButton_trigger_2.Location = new System.Drawing.Point(105, 80);
             this.radioButton_trigger_2.Name = "radioButton_trigger_2";
+            this.radioButton_trigger_2.Size = new System.Drawing.Size(85, 16);
             this.radioButton_trigger_2.Text = "DI触发";
             this.radioButton_trigger_2.CheckedChanged += new System.EventHandler(this.radioButton_trigger_CheckedChanged);
             // 
             // radioButton_trigger_3
             // 
-            this.radioButton_trigger_3.AutoSize = true;
             this.radioButton_trigger_3.Location = new System.Drawing.Point(200, 80);
             this.radioButton_trigger_3.Name = "radioButton_trigger_3";
+            this.radioButton_trigger_3.Size = new System.Drawing.Size(85, 16);
             this.radioButton_trigger_3.Text = "条件触发";
             this.radioButton_trigger_3.CheckedChanged += new System.EventHandler(this.radioButton_trigger_CheckedChanged);
             // 
             // radioButton_trigger_4
             // 
-            this.radioButton_trigger_4.AutoSize = true;
             this.radioButton_trigger_4.Location = new System.Drawing.Point(295, 80);
             this.radioButton_trigger_4.Name = "radioButton_trigger_4";
+            this.radioButton_trigger_4.Size = new System.Drawing.Size(85, 16);
             this.radioButton_trigger_4.Text = "定时记录";
             this.radioButton_trigger_4.CheckedChanged += new System.EventHandler(this.radioButton_trigger_CheckedChanged);
             // 
