@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -53,13 +54,17 @@ namespace IxsaNor.Tests
             Connect("/dev/ttyUSB8");
         }
 
+        /// <summary>Stop has ended once it set the text and disabled every request button.</summary>
+        bool Disconnected()
+        {
+            return Button(1).Text == "连接设备" && Enumerable.Range(2, 7).All(i => !Button(i).Enabled);
+        }
+
         public void Dispose()
         {
             if (Button(1).Text == "已连接")
-            {
                 Button(1).PerformClick();
-                Ui.WaitFor(() => Button(1).Text == "连接设备");
-            }
+            Ui.WaitFor(Disconnected);
             form.Close();
             peer?.Kill();
             CAN_Record.com_send_flag = 0;
@@ -76,9 +81,7 @@ namespace IxsaNor.Tests
         {
             Connect();
             Button(1).PerformClick();
-            Assert.True(Ui.WaitFor(() => Button(1).Text == "连接设备"));
-            for (int i = 2; i <= 8; i++)
-                Assert.False(Button(i).Enabled);
+            Assert.True(Ui.WaitFor(Disconnected));
         }
 
         [Fact]
@@ -88,8 +91,7 @@ namespace IxsaNor.Tests
             Open();
             ClickConnect("/dev/ttyUSB8");
             Assert.Equal("连接设备失败，请稍后重试！！！", Peer.AnswerMessageBox());
-            Assert.True(Ui.WaitFor(() => !Button(2).Enabled));
-            Assert.Equal("连接设备", Button(1).Text);
+            Assert.True(Ui.WaitFor(Disconnected));
         }
 
         [Fact]
@@ -100,7 +102,7 @@ namespace IxsaNor.Tests
             File.Delete("/dev/ttyUSB7");
             ClickConnect("/dev/ttyUSB7");
             Ui.WaitFor(() => false, 1000);
-            Assert.Equal("连接设备", Button(1).Text);
+            Assert.True(Disconnected());
 
             peer.Kill();
             peer = Peer.Scripted("/dev/ttyUSB7", ConnectReply);
