@@ -1,8 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
-using System.Windows.Forms;
+using System.Threading;
 using Xunit;
 
 namespace IxsaNor.Tests
@@ -36,14 +35,25 @@ namespace IxsaNor.Tests
             return Start("tests/peer.py " + link + " \"" + replyHex + "\"");
         }
 
-        /// <summary>Waits for a message box, from any thread of the program's, closes it and returns its text.</summary>
+        /// <summary>
+        /// Waits for the message box that the read thread shows, closes it and returns its text.
+        /// This thread keeps still meanwhile (the read thread must need nothing of it): Mono's
+        /// libgdiplus may crash when two threads draw at once.
+        /// </summary>
         public static string AnswerMessageBox()
         {
-            Form box = null;
-            Assert.True(Ui.WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null), "no message box");
-            string text = Ui.MessageBoxText(box);
-            box.Invoke(new Action(box.Close));
-            Ui.WaitFor(() => !Application.OpenForms.Cast<Form>().Contains(box));
+            string text = null;
+            Ui.Answer("MessageBoxForm", box =>
+            {
+                string shown = Ui.MessageBoxText(box);
+                box.Close();
+                text = shown;
+            });
+            DateTime end = DateTime.Now.AddSeconds(5);
+            while (text == null && DateTime.Now < end)
+                Thread.Sleep(10);
+            Thread.Sleep(200);
+            Assert.True(text != null, "no message box");
             return text;
         }
     }

@@ -44,7 +44,7 @@ namespace IxsaNor.Tests
             if (form == null)
                 Open();
             ClickConnect(port);
-            Assert.True(Ui.WaitFor(() => Button(1).Text == "已连接" && Button(2).Enabled), "not connected");
+            Assert.True(Ui.WaitFor(() => Button(1).Text == "已连接" && RequestsEnabled()), "not connected");
         }
 
         /// <summary>Connects to a scripted device that answers the connect request alone.</summary>
@@ -52,6 +52,12 @@ namespace IxsaNor.Tests
         {
             peer = Peer.Scripted("/dev/ttyUSB8", ConnectReply);
             Connect("/dev/ttyUSB8");
+        }
+
+        /// <summary>The read thread needs this thread no more once it enabled every request button.</summary>
+        bool RequestsEnabled()
+        {
+            return Enumerable.Range(2, 7).All(i => Button(i).Enabled);
         }
 
         /// <summary>Stop has ended once it set the text and disabled every request button.</summary>
@@ -90,6 +96,7 @@ namespace IxsaNor.Tests
             peer = Peer.Scripted("/dev/ttyUSB8", "");
             Open();
             ClickConnect("/dev/ttyUSB8");
+            Assert.True(Ui.WaitFor(RequestsEnabled));
             Assert.Equal("连接设备失败，请稍后重试！！！", Peer.AnswerMessageBox());
             Assert.True(Ui.WaitFor(Disconnected));
         }

@@ -43,31 +43,35 @@ namespace IxsaNor.Tests
         }
 
         /// <summary>
-        /// From another thread, waits for a form of the type named (Mono's "DialogForm" of a file
-        /// dialog, "MessageBoxForm") that the code shows modally, and answers it on its own thread.
+        /// From another thread, waits up to 10 s for a form of the type named (Mono's "DialogForm"
+        /// of a file dialog, "MessageBoxForm") that the code shows modally, and answers it on its
+        /// own thread.
         /// </summary>
-        public static Thread Answer(string formType, Action<Form> answer)
+        public static void Answer(string formType, Action<Form> answer)
         {
             Thread thread = new Thread(() =>
             {
-                Form form = null;
-                while (form == null)
+                DateTime end = DateTime.Now.AddSeconds(10);
+                while (DateTime.Now < end)
                 {
                     Thread.Sleep(20);
                     try
                     {
-                        form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == formType && f.Visible);
+                        Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == formType && f.Visible && f.IsHandleCreated);
+                        if (form != null)
+                        {
+                            form.Invoke(new Action(() => answer(form)));
+                            return;
+                        }
                     }
                     catch (InvalidOperationException)
                     {
-                        // the list changed while it was read: read it again
+                        // the list changed while it was read, or the form's window came or went: look again
                     }
                 }
-                form.Invoke(new Action(() => answer(form)));
             });
             thread.IsBackground = true;
             thread.Start();
-            return thread;
         }
 
         /// <summary>Types the path into a file dialog's name box and presses its button, as a person would.</summary>
