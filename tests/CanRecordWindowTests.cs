@@ -26,12 +26,6 @@ namespace IxsaNor.Tests
             return Ui.Field<T>(form, name);
         }
 
-        static void FillRow(DataGridView table, int row, params object[] cells)
-        {
-            for (int i = 0; i < cells.Length; i++)
-                table.Rows[row].Cells[i].Value = cells[i];
-        }
-
         [Fact]
         public void OpensWithThePortListAndTheRequestButtonsDisabled()
         {
@@ -48,8 +42,8 @@ namespace IxsaNor.Tests
         public void UpdateEditsTheChosenRowThroughFormSub()
         {
             DataGridView timing = Get<DataGridView>("dataGridView_timing");
-            FillRow(timing, 0, "1", "CAN0", "100", "标准帧", "数据帧", "10", "1", "11 22");
-            FillRow(timing, 1, "2", "CAN1", "200", "扩展帧", "远程帧", "20", "2", "33");
+            Ui.FillRow(timing, 0, "1", "CAN0", "100", "标准帧", "数据帧", "10", "1", "11 22");
+            Ui.FillRow(timing, 1, "2", "CAN1", "200", "扩展帧", "远程帧", "20", "2", "33");
             timing.CurrentCell = timing.Rows[1].Cells[1];
 
             Get<Button>("button_timing_update").PerformClick();
@@ -80,9 +74,9 @@ namespace IxsaNor.Tests
         public void ClearEmptiesTheValidRowsAndKeepsTheHeight()
         {
             DataGridView dataCheck = Get<DataGridView>("dataGridView_dataCheck");
-            FillRow(dataCheck, 0, "1", "CAN0", "标准帧", "100", "200", "AABB", "FFFF");
-            FillRow(dataCheck, 1, "2", "CAN1", "扩展帧", "300", "400", "CC", "FF");
-            FillRow(dataCheck, 5, null, "CAN0");
+            Ui.FillRow(dataCheck, 0, "1", "CAN0", "标准帧", "100", "200", "AABB", "FFFF");
+            Ui.FillRow(dataCheck, 1, "2", "CAN1", "扩展帧", "300", "400", "CC", "FF");
+            Ui.FillRow(dataCheck, 5, null, "CAN0");
 
             Get<Button>("button_dataCheck_clear").PerformClick();
 
@@ -96,8 +90,8 @@ namespace IxsaNor.Tests
         {
             DataGridView can0 = Get<DataGridView>("dataGridView_can0_filter");
             DataGridView can1 = Get<DataGridView>("dataGridView_can1_filter");
-            FillRow(can0, 0, "1", "100", "7FF", "标准帧");
-            FillRow(can1, 0, "1", "200", "7FF", "扩展帧");
+            Ui.FillRow(can0, 0, "1", "100", "7FF", "标准帧");
+            Ui.FillRow(can1, 0, "1", "200", "7FF", "扩展帧");
 
             Get<ComboBox>("comboBox1").SelectedIndex = 1;
             Assert.True(can1.Visible);

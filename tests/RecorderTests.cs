@@ -76,12 +76,6 @@ namespace IxsaNor.Tests
             CAN_Record.com_send_flag = 0;
         }
 
-        static void FillRow(DataGridView table, int row, params object[] cells)
-        {
-            for (int i = 0; i < cells.Length; i++)
-                table.Rows[row].Cells[i].Value = cells[i];
-        }
-
         [Fact]
         public void ConnectsThenDisconnects()
         {
@@ -135,8 +129,8 @@ namespace IxsaNor.Tests
             Get<CheckBox>("checkBox_can0_enable").Checked = true;
             Get<TextBox>("textBox_can0_bps").Text = "500000";
             Get<ComboBox>("comboBox_reco_type").SelectedIndex = 1;
-            FillRow(Get<DataGridView>("dataGridView_can1_filter"), 0, "1", "123", "7FF", "扩展帧");
-            FillRow(Get<DataGridView>("dataGridView_timing"), 0, "1", "CAN1", "18FF50E5", "扩展帧", "数据帧", "100", "5", "01 02 03 04");
+            Ui.FillRow(Get<DataGridView>("dataGridView_can1_filter"), 0, "1", "123", "7FF", "扩展帧");
+            Ui.FillRow(Get<DataGridView>("dataGridView_timing"), 0, "1", "CAN1", "18FF50E5", "扩展帧", "数据帧", "100", "5", "01 02 03 04");
 
             Button(3).PerformClick();
             Assert.Equal("参数下载完成", Peer.AnswerMessageBox());
@@ -210,11 +204,11 @@ namespace IxsaNor.Tests
         {
             ConnectToScripted();
             DataGridView trigger = Get<DataGridView>("dataGridView_trigger");
-            FillRow(trigger, 0, "1", "CAN0", "标准帧 ID <= (0x100)");
-            FillRow(trigger, 1, "2", "CAN1", "扩展帧 ID >= (0x18FF0000)");
-            FillRow(trigger, 2, "3", "CAN0", "标准帧 (0x100) <= ID <= (0x2AF)");
-            FillRow(trigger, 3, "4", "DI0", "上升沿");
-            FillRow(trigger, 4, "5", "CAN1", "错误帧 == (0x7)");
+            Ui.FillRow(trigger, 0, "1", "CAN0", "标准帧 ID <= (0x100)");
+            Ui.FillRow(trigger, 1, "2", "CAN1", "扩展帧 ID >= (0x18FF0000)");
+            Ui.FillRow(trigger, 2, "3", "CAN0", "标准帧 (0x100) <= ID <= (0x2AF)");
+            Ui.FillRow(trigger, 3, "4", "DI0", "上升沿");
+            Ui.FillRow(trigger, 4, "5", "CAN1", "错误帧 == (0x7)");
 
             Button(3).PerformClick();
 
@@ -248,7 +242,7 @@ namespace IxsaNor.Tests
         {
             ConnectToScripted();
             DataGridView timing = Get<DataGridView>("dataGridView_timing");
-            FillRow(timing, 0, "1", "CAN0", "7FF", "标准帧", "远程帧", "50", "-1", "11 22 33");
+            Ui.FillRow(timing, 0, "1", "CAN0", "7FF", "标准帧", "远程帧", "50", "-1", "11 22 33");
             Button(3).PerformClick();
             Assert.Equal(3, CAN_Record.cfg.tim.item[0].dlc);
             Assert.Equal(1, CAN_Record.cfg.tim.item[0].format);

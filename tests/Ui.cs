@@ -32,6 +32,13 @@ namespace IxsaNor.Tests
             return true;
         }
 
+        /// <summary>Types the cells of one table row, from its number on, as a person edits in place.</summary>
+        public static void FillRow(DataGridView table, int row, params object[] cells)
+        {
+            for (int i = 0; i < cells.Length; i++)
+                table.Rows[row].Cells[i].Value = cells[i];
+        }
+
         public static T OpenForm<T>() where T : Form
         {
             return Application.OpenForms.OfType<T>().LastOrDefault();
