@@ -148,8 +148,8 @@ namespace IxsaNor
                 }
 
 
-                // The thread waits here while connected; clearing ComRunFlag, from the button or
-                // after a failed connect, ends the session through Stop.
+                // The thread waits here while connected; clearing ComRunFlag, from the button,
+                // after a failed connect or when the line fails, ends the session through Stop.
                 while (ComRunFlag)
                 {
                     Thread.Sleep(500);//阻塞线程
@@ -459,6 +459,7 @@ namespace IxsaNor
                 {
                     Console.WriteLine($"读取数据时出错: {ex.Message}");
                     _continueReading = false;
+                    ComRunFlag = false;
                 }
             }
         }

@@ -111,6 +111,16 @@ namespace IxsaNor.Tests
         }
 
         [Fact]
+        public void LosingTheLineWhileConnectedEndsTheSession()
+        {
+            ConnectToScripted();
+            peer.Kill();
+            peer.WaitForExit();
+            peer = null;
+            Assert.True(Ui.WaitFor(Disconnected));
+        }
+
+        [Fact]
         public void ReadParametersLoadsTheDeviceImage()
         {
             Connect();
