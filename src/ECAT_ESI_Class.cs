@@ -651,7 +651,12 @@ namespace IxsaNor
                             sdo.status = initNode.SelectSingleNode("Transition").InnerText;
                             sdo.index = getUshortFromStr(initNode.SelectSingleNode("Index").InnerText);
                             sdo.subIndex = getByteFromStr(initNode.SelectSingleNode("SubIndex").InnerText);
-                            sdo.data = Convert.ToUInt32(initNode.SelectSingleNode("Data").InnerText, 16);
+                            //Data是按字节顺序的hex，低字节在前；data只存前4个字节
+                            string dataStr = initNode.SelectSingleNode("Data").InnerText;
+                            for (int b = Math.Min(dataStr.Length / 2, 4) - 1; b >= 0; b--)
+                            {
+                                sdo.data = (sdo.data << 8) | Convert.ToByte(dataStr.Substring(b * 2, 2), 16);
+                            }
                             sdo.bitLen = 8;
                             //查询Index对应的对象，subIndex对应子项，设置bitLen
                             foreach (ECAT_ESI_OBJ o in currDevice.esiObjList)

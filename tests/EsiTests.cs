@@ -20,6 +20,7 @@ namespace IxsaNor.Tests
     <GroupType>IO</GroupType>
     <Fmmu>Inputs</Fmmu>
     <Sm StartAddress=""#x1000"" ControlByte=""#x20"" DefaultSize=""1"">Inputs</Sm>
+    <Mailbox><CoE><InitCmd><Transition>PS</Transition><Index>#x6000</Index><SubIndex>1</SubIndex><Data>E8030000FFFF</Data></InitCmd></CoE></Mailbox>
     <TxPdo Fixed=""1"" Sm=""0""><Index>#x1A00</Index><Name>In</Name>
       <Entry><Index>#x6000</Index><SubIndex>1</SubIndex><BitLen>8</BitLen><Name>Value</Name></Entry></TxPdo>
   </Device></Devices></Descriptions>
@@ -37,7 +38,7 @@ namespace IxsaNor.Tests
     <Sm StartAddress=""#x1080"" ControlByte=""#x22"" DefaultSize=""128"">MBoxIn</Sm>
     <Sm StartAddress=""#x1100"" ControlByte=""#x64"">Outputs</Sm>
     <Sm StartAddress=""#x1400"" ControlByte=""#x20"">Inputs</Sm>
-    <Mailbox><CoE><InitCmd><Transition>PS</Transition><Index>#x8000</Index><SubIndex>1</SubIndex><Data>000A</Data><Comment>Gain</Comment></InitCmd></CoE></Mailbox>
+    <Mailbox><CoE><InitCmd><Transition>PS</Transition><Index>#x8000</Index><SubIndex>1</SubIndex><Data>0A00</Data><Comment>Gain</Comment></InitCmd></CoE></Mailbox>
     <Dc><OpMode><Name>DC</Name><Desc>DC-Synchron</Desc></OpMode><OpMode><Name>SM</Name><Desc>DC unused</Desc></OpMode></Dc>
     <RxPdo Sm=""2""><Index>#x1600</Index><Name>Out A</Name><Exclude>#x1601</Exclude>
       <Entry><Index>#x7000</Index><SubIndex>1</SubIndex><BitLen>16</BitLen><Name>Control</Name><DataType>UINT</DataType></Entry>
@@ -148,6 +149,7 @@ namespace IxsaNor.Tests
 
             ECAT_ESI_START_SDO init = drive.esiStartList.Single();
             Assert.Equal(new object[] { "PS", (ushort)0x8000, (byte)1, 10u, (byte)16, "Gain" }, new object[] { init.status, init.index, init.subIndex, init.data, init.bitLen, init.desc });
+            Assert.Equal(1000u, Device("Sensor 90°").esiStartList.Single().data);
         }
 
         [Fact]
