@@ -210,7 +210,8 @@ namespace IxsaNor
             byte[] bArry;
             bArry = System.Text.Encoding.UTF8.GetBytes(str2);
             soemDev.name = new byte[41];
-            Array.Copy(bArry, soemDev.name, bArry.Length);
+            //name共41字节，最多存40字节，留下结尾的0
+            Array.Copy(bArry, soemDev.name, Math.Min(bArry.Length, soemDev.name.Length - 1));
             soemDev.Dtype = 7;
             bool isMbOut = false;
             bool isMbIn = false;
@@ -300,17 +301,23 @@ namespace IxsaNor
         {
             XmlTextReader xmlReader = new XmlTextReader(path);
             string encodingString = "UTF-8";
-            if (xmlReader.Read())
+            try
             {
-                switch (xmlReader.NodeType)
+                if (xmlReader.Read())
                 {
-                    case XmlNodeType.XmlDeclaration:
-                        string encoding = xmlReader.GetAttribute("encoding");
-                        encodingString = encoding != null ? encoding : "UTF-8";
-                        break;
+                    switch (xmlReader.NodeType)
+                    {
+                        case XmlNodeType.XmlDeclaration:
+                            string encoding = xmlReader.GetAttribute("encoding");
+                            encodingString = encoding != null ? encoding : "UTF-8";
+                            break;
+                    }
                 }
             }
-            xmlReader.Close();
+            finally
+            {
+                xmlReader.Close();
+            }
             return encodingString;
         }
         //将XML文件的信息以树形节点保存

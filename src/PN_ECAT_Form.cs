@@ -365,12 +365,13 @@ namespace IxsaNor
             if ((dResult == System.Windows.Forms.DialogResult.OK) && (fileName.Length > 0))
             {
                 if (System.IO.File.Exists(saveFileDialog.FileName)) System.IO.File.Delete(saveFileDialog.FileName);
-                System.IO.BinaryWriter wr = new System.IO.BinaryWriter(new System.IO.FileStream(fileName, System.IO.FileMode.CreateNew));
-                for (int i1 = 0; i1 < c; i1++)
+                using (System.IO.BinaryWriter wr = new System.IO.BinaryWriter(new System.IO.FileStream(fileName, System.IO.FileMode.CreateNew)))
                 {
-                    wr.Write(bArray[i1]);
+                    for (int i1 = 0; i1 < c; i1++)
+                    {
+                        wr.Write(bArray[i1]);
+                    }
                 }
-                wr.Close();
                 string titleContent = "保存配置成功!";
                 MessageBox.Show(saveFileDialog.FileName, titleContent);
             }
@@ -388,25 +389,33 @@ namespace IxsaNor
             {
                 string fileName = openFileDialog.FileName;
                 System.IO.BinaryReader rd = new System.IO.BinaryReader(new System.IO.FileStream(fileName, System.IO.FileMode.Open));
-                byte[] bTemp1 = new byte[4];
-                bTemp1[0] = rd.ReadByte();
-                bTemp1[1] = rd.ReadByte();
-                bTemp1[2] = rd.ReadByte();
-                bTemp1[3] = rd.ReadByte();
-                Int32 length = Convert.ToInt32(bTemp1[3] << 24 | bTemp1[2] << 16 | bTemp1[1] << 8 | bTemp1[0]);
                 byte[] bArray = new byte[1024 * 1024 * 10];
                 try
                 {
-                    for (int i = 4; i < length; i++)
+                    byte[] bTemp1 = new byte[4];
+                    bTemp1[0] = rd.ReadByte();
+                    bTemp1[1] = rd.ReadByte();
+                    bTemp1[2] = rd.ReadByte();
+                    bTemp1[3] = rd.ReadByte();
+                    Int32 length = Convert.ToInt32(bTemp1[3] << 24 | bTemp1[2] << 16 | bTemp1[1] << 8 | bTemp1[0]);
+                    try
                     {
-                        bArray[i] = rd.ReadByte();
+                        for (int i = 4; i < length; i++)
+                        {
+                            bArray[i] = rd.ReadByte();
+                        }
+                    }
+                    catch (System.IO.EndOfStreamException ex)
+                    {
+                        Debug.WriteLine(ex);
+                        //文件比文件头记录的短，不加载
+                        return reserveConfig;
                     }
                 }
-                catch (System.IO.EndOfStreamException ex)
+                finally
                 {
-                    Debug.WriteLine(ex);
+                    rd.Close();
                 }
-                rd.Close();
                 Array.Copy(bArray, 20, reserveConfig, 0, 7);
 
                 treeViewSlave.Nodes.Clear();

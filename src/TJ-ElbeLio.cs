@@ -289,7 +289,7 @@ namespace IxsaNor
             do
             {
                 TimeSpan s = System.DateTime.Now - startTime;
-                timesp = s.Seconds * 1000 + s.Milliseconds;
+                timesp = (Int32)s.TotalMilliseconds;
 
             } while (timesp <= ms);
         }
