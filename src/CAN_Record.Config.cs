@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Concurrent;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using IxsaNor;
 
 namespace IxsaNor
 {

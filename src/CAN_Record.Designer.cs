@@ -4,10 +4,6 @@ using System.IO.Ports;
 using System.Threading;
 using System.Windows.Forms;
 
-namespace MyControlExample
-{
-}
-
 namespace IxsaNor
 {
     partial class CAN_Record
