@@ -65,7 +65,7 @@ namespace IxsaNor
                 dataGridView = dataGridView_timeoutCheck;
             if (dataGridView.CurrentRow.Index < 0)
                 return;
-            DataGridViewRow row = (DataGridViewRow)dataGridView.Rows[dataGridView.CurrentRow.Index];
+            DataGridViewRow row = dataGridView.Rows[dataGridView.CurrentRow.Index];
             // A row whose first cell is empty counts as unused and cannot be edited.
             if (row.Cells[0].Value == null)
             {
@@ -280,7 +280,7 @@ namespace IxsaNor
                         break;
                     // The device time arrives little-endian in bytes 6 to 9, the same order the
                     // 0x05 request uses when sending time.
-                    time = (int)(frame[9] << 24 | frame[8] << 16 | frame[7] << 8 | frame[6]);
+                    time = frame[9] << 24 | frame[8] << 16 | frame[7] << 8 | frame[6];
                     Console.WriteLine("time: " + time.ToString());
 
                     break;
@@ -568,11 +568,11 @@ namespace IxsaNor
             cfg.can[0].enable = (byte)(checkBox_can0_enable.Checked ? 1 : 0);
             cfg.can[0].type = (byte)comboBox_can0_mode.SelectedIndex;
             // Invalid bit-rate text falls back to 20000.
-            cfg.can[0].baud = (uint)(uint.TryParse(textBox_can0_bps.Text, out tem) ? tem : 20000u);
+            cfg.can[0].baud = uint.TryParse(textBox_can0_bps.Text, out tem) ? tem : 20000u;
 
             cfg.can[1].enable = (byte)(checkBox_can1_enable.Checked ? 1 : 0);
             cfg.can[1].type = (byte)comboBox_can1_mode.SelectedIndex;
-            cfg.can[1].baud = (uint)(uint.TryParse(textBox_can1_bps.Text, out tem) ? tem : 20000u);
+            cfg.can[1].baud = uint.TryParse(textBox_can1_bps.Text, out tem) ? tem : 20000u;
 
             cfg.can[0].errFrame = (byte)(checkBox_can_err_flag.Checked ? 1 : 0);
 
@@ -600,13 +600,13 @@ namespace IxsaNor
             cfg.record.merge= (byte)(checkBox_can_merge_flag.Checked ? 1 : 0);
             // Like the fields around it, text that isn't a number falls back to the initial value;
             // the value is cut to one byte.
-            cfg.record.size = (byte)(uint.TryParse(textBox4.Text, out tem) ? tem : (uint)16);
-            cfg.record.frameCnt = (ushort)(uint.TryParse(textBox5.Text, out tem) ? tem : (uint)10);
-            cfg.record.timeCnt = (ushort)(uint.TryParse(textBox6.Text, out tem) ? tem : (uint)10);
+            cfg.record.size = (byte)(uint.TryParse(textBox4.Text, out tem) ? tem : 16);
+            cfg.record.frameCnt = (ushort)(uint.TryParse(textBox5.Text, out tem) ? tem : 10);
+            cfg.record.timeCnt = (ushort)(uint.TryParse(textBox6.Text, out tem) ? tem : 10);
 
 
             // 获取2个DataGridView控件的数组
-            DataGridView[] buttonCheckBoxes = { dataGridView_can0_filter, dataGridView_can1_filter };
+            DataGridView[] filter_dataGridView = { dataGridView_can0_filter, dataGridView_can1_filter };
             for (int i = 0; i < 2; i++)
             {
                 // Each CAN table must hold at least eight rows; a row with an empty first cell
@@ -614,17 +614,17 @@ namespace IxsaNor
                 for (int j = 0; j < 8; j++)
                 {
                     cfg.can[i].ft.en[j] = 0;
-                    if (buttonCheckBoxes[i].Rows[j].Cells[0].Value != null)
+                    if (filter_dataGridView[i].Rows[j].Cells[0].Value != null)
                     {
                         cfg.can[i].ft.en[j] = 1;
                         // Type 2 accepts all frames, 0 is standard frames and 1 is anything else;
                         // IDs and masks are read as hex.
-                        if (buttonCheckBoxes[i].Rows[j].Cells[3].Value?.ToString().Contains("接受所有") ?? false)
+                        if (filter_dataGridView[i].Rows[j].Cells[3].Value?.ToString().Contains("接受所有") ?? false)
                             cfg.can[i].ft.type[j] = 2;
                         else
-                            cfg.can[i].ft.type[j] = (byte)((buttonCheckBoxes[i].Rows[j].Cells[3].Value?.ToString().Contains("标准帧") ?? false) ? 0 : 1);
-                        cfg.can[i].ft.id_acp[j] = Convert.ToUInt32(buttonCheckBoxes[i].Rows[j].Cells[1].Value.ToString(), 16);
-                        cfg.can[i].ft.id_mask[j] = Convert.ToUInt32(buttonCheckBoxes[i].Rows[j].Cells[2].Value.ToString(), 16);
+                            cfg.can[i].ft.type[j] = (byte)((filter_dataGridView[i].Rows[j].Cells[3].Value?.ToString().Contains("标准帧") ?? false) ? 0 : 1);
+                        cfg.can[i].ft.id_acp[j] = Convert.ToUInt32(filter_dataGridView[i].Rows[j].Cells[1].Value.ToString(), 16);
+                        cfg.can[i].ft.id_mask[j] = Convert.ToUInt32(filter_dataGridView[i].Rows[j].Cells[2].Value.ToString(), 16);
                     }
                 }
             }
@@ -679,19 +679,19 @@ namespace IxsaNor
 
 
             cfg.tim.enable= (byte)(checkBox4.Checked ? 1 : 0);
-            cfg.tim.timeout = (ushort)(uint.TryParse(textBox7.Text, out tem) ? tem : (uint)1000);
+            cfg.tim.timeout = (ushort)(uint.TryParse(textBox7.Text, out tem) ? tem : 1000);
 
             for (int i = 0; i < 32; i++)
             {
                 cfg.tim.item[i].ch = 255;
                 if (dataGridView_timing.Rows.Count >= i + 1 && dataGridView_timing.Rows[i].Cells[0].Value != null)
                 {
-                    cfg.tim.item[i].ch = (byte)(dataGridView_timing.Rows[i].Cells[1].Value.ToString() == "CAN0" ? 0 : 1);;
-                    cfg.tim.item[i].id = Convert.ToUInt32(dataGridView_timing.Rows[i].Cells[2].Value.ToString(), 16); ;
-                    cfg.tim.item[i].type = (byte)(dataGridView_timing.Rows[i].Cells[3].Value.ToString() == "标准帧" ? 0 : 1); ;
-                    cfg.tim.item[i].format = (byte)(dataGridView_timing.Rows[i].Cells[4].Value.ToString() == "数据帧" ? 0 : 1); ;
-                    cfg.tim.item[i].time = Convert.ToUInt32(dataGridView_timing.Rows[i].Cells[5].Value); ;
-                    cfg.tim.item[i].cnt = Convert.ToInt32(dataGridView_timing.Rows[i].Cells[6].Value); ;
+                    cfg.tim.item[i].ch = (byte)(dataGridView_timing.Rows[i].Cells[1].Value.ToString() == "CAN0" ? 0 : 1);
+                    cfg.tim.item[i].id = Convert.ToUInt32(dataGridView_timing.Rows[i].Cells[2].Value.ToString(), 16);
+                    cfg.tim.item[i].type = (byte)(dataGridView_timing.Rows[i].Cells[3].Value.ToString() == "标准帧" ? 0 : 1);
+                    cfg.tim.item[i].format = (byte)(dataGridView_timing.Rows[i].Cells[4].Value.ToString() == "数据帧" ? 0 : 1);
+                    cfg.tim.item[i].time = Convert.ToUInt32(dataGridView_timing.Rows[i].Cells[5].Value);
+                    cfg.tim.item[i].cnt = Convert.ToInt32(dataGridView_timing.Rows[i].Cells[6].Value);
 
                     String[] dataBytes = dataGridView_timing.Rows[i].Cells[7].Value.ToString().Split(' ');
                     // The data length counts the leading two-character hex tokens. "11 22 3" gives
