@@ -39,7 +39,7 @@ namespace IxsaNor
             {
                 case "CAN-CAN CAN-232 LORA":
                     {
-                        Can_Can__Can_232__Lora frm = new IxsaNor.Can_Can__Can_232__Lora();
+                        Can_Can__Can_232__Lora frm = new Can_Can__Can_232__Lora();
                         frm.Show();
                         this.Hide();
                         break;
@@ -437,13 +437,13 @@ namespace IxsaNor
         }
 
 
-        public static byte[] structToByteArray(object structt)
+        public static byte[] structToByteArray(object structure)
         {
-            int length = Marshal.SizeOf(structt);
+            int length = Marshal.SizeOf(structure);
             byte[] buffer = new byte[length];
 
             IntPtr ptr = Marshal.AllocHGlobal(length);
-            Marshal.StructureToPtr(structt, ptr, false);
+            Marshal.StructureToPtr(structure, ptr, false);
             Marshal.Copy(ptr, buffer, 0, length);
             Marshal.FreeHGlobal(ptr);
             return buffer;
@@ -490,7 +490,7 @@ namespace IxsaNor
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter binFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                 memoryStream.Write(arrBytes, 0, arrBytes.Length);
                 memoryStream.Seek(0, SeekOrigin.Begin);
-                object obj = (object)binFormatter.Deserialize(memoryStream);
+                object obj = binFormatter.Deserialize(memoryStream);
                 return obj;
             }
         }
@@ -502,7 +502,7 @@ namespace IxsaNor
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter binFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                 memoryStream.Write(bytes, offset, len);
                 memoryStream.Seek(0, SeekOrigin.Begin);
-                object obj = (object)binFormatter.Deserialize(memoryStream);
+                object obj = binFormatter.Deserialize(memoryStream);
                 return obj;
             }
         }
