@@ -206,9 +206,7 @@ namespace IxsaNor
             ECAT_SOEM_Device soemDev = new ECAT_SOEM_Device();
             soemDev.man = getUintFromStr(esiDev.vendorId);
             soemDev.id = esiDev.productCode;
-            string str2 = esiDev.deviceType;
-            byte[] bArry;
-            bArry = System.Text.Encoding.UTF8.GetBytes(str2);
+            byte[] bArry = System.Text.Encoding.UTF8.GetBytes(esiDev.deviceType);
             soemDev.name = new byte[41];
             //name共41字节，最多存40字节，留下结尾的0
             Array.Copy(bArry, soemDev.name, Math.Min(bArry.Length, soemDev.name.Length - 1));

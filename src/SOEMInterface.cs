@@ -29,18 +29,18 @@ namespace IxsaNor
     [Serializable]
     public struct ECAT_SOEM_Device
     {
-        // 厂商ID -----//厂商ID
+        // 厂商ID
         public uint man;
-        //产品ID-----//产品ID
+        //产品ID
         public uint id;
-        // 名称-----//名称
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 41)]//SizeConst-----长度-----//数据类型是字符类型
+        // 名称
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 41)]//长度41字节，字符类型
         public byte[] name;
-        // 数据类型-----//数据类型
+        // 数据类型
         public byte Dtype;
-        //输入开关个数-----输入开关个数
+        //输入开关个数
         public UInt16 Ibits;
-        // 输出开关个数-----输出开关个数
+        // 输出开关个数
         public UInt16 Obits;
         // SM2地址-----输出SM地址
         public UInt16 SM2a;
@@ -62,7 +62,7 @@ namespace IxsaNor
         //用户预留
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 1)]
         public byte[] nc2;                        
-        //从站起始地址-----起始地址
+        //下载参数的个数
         public UInt16 startNum;
         //输入映射长度-----以bit为单位-----[15:8]Entry索引，[7:0]bit长度
         public ushort inMapNum;
