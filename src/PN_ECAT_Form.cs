@@ -97,14 +97,14 @@ namespace IxsaNor
                 dataGridView.Rows.Clear();
                 device.mapStartList.Clear();
 
-                bool exitSm0Type = false;
-                bool exitSm1Type = false;
+                bool existSm0Type = false;
+                bool existSm1Type = false;
                 foreach (ECAT_ESI_SM sm in device.smList)
                 {
-                    if (sm.name == "MBoxOut") exitSm0Type = true;
-                    else if (sm.name == "MBoxIn") exitSm1Type = true;
+                    if (sm.name == "MBoxOut") existSm0Type = true;
+                    else if (sm.name == "MBoxIn") existSm1Type = true;
                 }
-                if ((exitSm0Type == false) || (exitSm1Type == false)) return;
+                if ((existSm0Type == false) || (existSm1Type == false)) return;
 
                 //第一步，关闭0x1C12和0x1C13
                 ECAT_ESI_START_SDO sdo = new ECAT_ESI_START_SDO();
